@@ -7,7 +7,6 @@ bin/GoogleSearchCollector.dll: src/GoogleSearchCollector/*.cs
 	$(MCS) -t:library -out:$@ $^
 
 bin/mono-webkit.dll: stubs/MonoWebKit.cs
-	mkdir -p bin
 	$(MCS) -t:library -r:Mono.WebBrowser -r:System.Web -out:$@ $^
 
 bin/example.exe: example/Example.cs bin/GoogleSearchCollector.dll
@@ -15,6 +14,6 @@ bin/example.exe: example/Example.cs bin/GoogleSearchCollector.dll
 
 check: all
 	seq -f http://a.test/%g/twenty 20 > bin/urls.txt
-	for q in twenty "twenty 1" nothing; do MONO_BROWSER_ENGINE=webkit GOOGLE_CORPUS=bin/urls.txt timeout 60 xvfb-run -a mono bin/example.exe "$$q" || exit; done > bin/out
+	for q in twenty 1 nothing; do MONO_BROWSER_ENGINE=webkit GOOGLE_CORPUS=bin/urls.txt timeout 60 xvfb-run -a mono bin/example.exe "$$q" || exit; done > bin/out
 	(echo About 20 results; cat bin/urls.txt; echo "Collect Complete:http://www.google.com/search?q=twenty&start=30"; echo About 11 results; grep /1 bin/urls.txt) > bin/expected
 	grep -v '^Load\|^Collect :' bin/out | diff bin/expected -

@@ -3,6 +3,7 @@ namespace GoogleSearchCollector {
 	using System.Windows.Forms;
 
 	class Example {
+		[STAThread]
 		static void Main(string[] args) {
 			var webSearch = new WebBrowser();
 			var collector = new GoogleResultCollectClass(args[0], ref webSearch);

@@ -36,8 +36,8 @@ namespace Mono.WebKit {
 
 		public override IMessage Invoke(IMessage msg) {
 			var call = (IMethodCallMessage)msg;
-			if (call is IConstructionCallMessage) {
-				return System.Runtime.Remoting.Services.EnterpriseServicesHelper.CreateConstructionReturnMessage((IConstructionCallMessage)call, (MarshalByRefObject)GetTransparentProxy());
+			if (call is IConstructionCallMessage construction) {
+				return System.Runtime.Remoting.Services.EnterpriseServicesHelper.CreateConstructionReturnMessage(construction, (MarshalByRefObject)GetTransparentProxy());
 			}
 			var xml = node as XmlNode;
 			object value = null;
@@ -64,7 +64,7 @@ namespace Mono.WebKit {
 			var hits = File.ReadAllLines(Environment.GetEnvironmentVariable("GOOGLE_CORPUS")).Where(u => query["q"].Split(' ').All(u.Contains));
 			var results = hits.Skip(Convert.ToInt32(query["start"])).Take(10);
 			node = new XmlDocument();
-			((XmlDocument)node).LoadXml(results.Any() ? "<body><div id=\"resultStats\">About " + hits.Count() + " results</div><ol id=\"ires\">" + String.Concat(results.Select(u => "<li><a href=\"" + HttpUtility.HtmlAttributeEncode(u) + "\"/></li>")) + "</ol></body>" : "<body/>");
+			((XmlDocument)node).LoadXml(results.Any() ? "<body><div id='resultStats'>About " + hits.Count() + " results</div><ol id='ires'>" + String.Concat(results.Select(u => "<li><a href=\"" + HttpUtility.HtmlAttributeEncode(u) + "\"/></li>")) + "</ol></body>" : "<body/>");
 			loadFinished(this, new LoadFinishedEventArgs((string)url));
 		}
 	}

@@ -52,9 +52,11 @@ namespace GoogleSearchCollector {
 						HtmlElement resultNo = webSearch.Document.GetElementById("resultStats");
 						foreach (HtmlElement h in Hlc) {
 							HtmlElementCollection g = h.GetElementsByTagName("a");
-							var gg = g[0];
-							var resultstr = gg.GetAttribute("href");
-							SearchLog(resultstr, 1);
+							if (g.Count > 0) {
+								var gg = g[0];
+								var resultstr = gg.GetAttribute("href");
+								SearchLog(resultstr, 1);
+							}
 
 						}
 						if (Hlc.Count == 10) {
