@@ -49,13 +49,10 @@ namespace GoogleSearchCollector {
 					HtmlElement ires = webSearch.Document.GetElementById("ires");
 					if (ires != null) {
 						HtmlElementCollection Hlc = ires.GetElementsByTagName("li");
-						HtmlElement resultNo = webSearch.Document.GetElementById("resultStats");
 						foreach (HtmlElement h in Hlc) {
 							HtmlElementCollection g = h.GetElementsByTagName("a");
 							if (g.Count > 0) {
-								var gg = g[0];
-								var resultstr = gg.GetAttribute("href");
-								SearchLog(resultstr, 1);
+								SearchLog(g[0].GetAttribute("href"), 1);
 							}
 
 						}
