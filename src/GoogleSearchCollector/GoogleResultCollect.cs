@@ -50,9 +50,9 @@ namespace GoogleSearchCollector {
 					if (ires != null) {
 						HtmlElementCollection Hlc = ires.GetElementsByTagName("li");
 						foreach (HtmlElement h in Hlc) {
-							HtmlElementCollection g = h.GetElementsByTagName("a");
-							if (g.Count > 0) {
-								SearchLog(g[0].GetAttribute("href"), 1);
+							HtmlElementCollection links = h.GetElementsByTagName("a");
+							if (links.Count > 0) {
+								SearchLog(links[0].GetAttribute("href"), 1);
 							}
 
 						}
